@@ -50,12 +50,13 @@ public static class Game {
 			// frame starts the scene that it may load.
 			var flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly;
 			var button = Engine.objects.Where (o => o.activeSelf).SelectMany (o => o.components.OfType<MonoBehaviour> ())
-				.FirstOrDefault (b => b.GetType ().GetMethod (argument, flags, Type.EmptyTypes) != null);
-			if (button == null) {
+				.Select (b => (script: b, method: b.GetType ().GetMethod (argument, flags, Type.EmptyTypes)))
+				.FirstOrDefault (b => b.method != null);
+			if (button.method == null) {
 				Console.WriteLine ("no button " + argument);
 				break;
 			}
-			button.GetType ().GetMethod (argument, flags, Type.EmptyTypes).Invoke (button, null);
+			button.method.Invoke (button.script, null);
 			Engine.Frame ();
 			Engine.Frame ();
 			break;

@@ -56,13 +56,11 @@ namespace UnityEngine {
 			}
 			Time.deltaTime = frameTime;
 			Each ("Update");
-			foreach (var r in routines.ToArray ()) {
-				if (!r.owner.gameObject.live) {
-					routines.Remove (r);
-				} else if (Time.time >= r.at) {
-					routines.Remove (r);
-					Resume (r.owner, r.routine);
-				}
+			// Coroutines of objects gone or hidden, even by one resumed just before, are dropped.
+			var due = routines.Where (r => Time.time >= r.at).ToArray ();
+			routines.RemoveAll (r => Time.time >= r.at || !r.owner.gameObject.live);
+			foreach (var r in due.Where (r => r.owner.gameObject.live)) {
+				Resume (r.owner, r.routine);
 			}
 			foreach (var o in dead) {
 				objects.Remove (o);
