@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Shakes the camera around the pose captured when Shake() was called; the shake stops once
-/// intensity falls to zero or below.
+/// Shakes the camera around the pose captured when Shake() was called; the shake stops, and the
+/// camera is put back in that pose, once intensity falls to zero or below.
 /// </summary>
 public class CamShake : MonoBehaviour {
 	Vector3 originPosition;
@@ -24,6 +24,11 @@ public class CamShake : MonoBehaviour {
 			// Decay is per frame, not per second, so the shake length depends on frame rate: 0.08
 			// / 0.0025 = 32 frames.
 			shake_intensity -= shake_decay;
+			// Once the shake has died out, the camera goes back to the captured pose.
+			if (shake_intensity <= 0) {
+				transform.position = originPosition;
+				transform.rotation = originRotation;
+			}
 		} 
 	}
 

@@ -14,10 +14,13 @@ public class Remover : MonoBehaviour {
 
 	private CamShake m_CamShake;
 
-	GameObject temp;
+	// The dot that ended the round; shared by both miss zones, so only the first miss counts.
+	static GameObject temp;
 
 	// Use this for initialization
 	void Start () {
+		temp = null;
+
 		// Depends on scene objects named exactly "GameController" and "Main Camera"; a rename
 		// leaves these null.
 		m_GCscript = GameObject.Find ("GameController").GetComponent<GameController> () as GameController;
@@ -31,7 +34,7 @@ public class Remover : MonoBehaviour {
 	}
 	
 	void OnTriggerEnter2D(Collider2D other) {
-		if (other.transform.tag == "Dot") {
+		if (other.transform.tag == "Dot" && temp == null) {
 
 			m_CamShake.Shake();
 
@@ -41,7 +44,7 @@ public class Remover : MonoBehaviour {
 			// game over.
 			Invoke ("forEach", 0.1f);
 
-			// Holds only the last dot that hit; a second miss within 0.6 s replaces it.
+			// Later misses are hidden with the rest by forEach and end nothing.
 			temp = other.gameObject;
 
 			Invoke ("destroyDot", .6f);
