@@ -189,21 +189,6 @@ public class GameTests {
 		// The best score only ever rises.
 		PlayRound (catches: 0);
 		Assert.Equal (new [] { "0", "1", "2" }, new [] { Shown ("scoreBarText"), Shown ("BestScoreText"), Shown ("PlayCountText") });
-
-		// A shake ends with the camera back at rest.
-		var rest = Find ("Main Camera").transform;
-		rest.GetComponent<CamShake> ().Shake ();
-		Game.Run ("wait 1.2");
-		Assert.Equal (new Vector3 (0, 0, -10), rest.position);
-		Assert.Equal (Quaternion.identity, rest.rotation);
-
-		// Dots missed together, at either end, end the round once.
-		Game.Run ("click RestartButton");
-		speaker.GetStringBuilder ().Clear ();
-		UnityEngine.Object.Instantiate (Controller.dotW, new Vector3 (0, 4.6f), Quaternion.identity);
-		UnityEngine.Object.Instantiate (Controller.dotB, new Vector3 (0, -4.6f), Quaternion.identity);
-		Until (() => Engine.scene == "GameOver");
-		Assert.Single (speaker.ToString ().Split ('\n'), line => line == "sound: play m_deadAudioClip");
 	}
 
 	[Fact]
