@@ -23,9 +23,9 @@ public class Remover : MonoBehaviour {
 
 		// Depends on scene objects named exactly "GameController" and "Main Camera"; a rename
 		// leaves these null.
-		m_GCscript = GameObject.Find ("GameController").GetComponent<GameController> () as GameController;
+		m_GCscript = GameObject.Find ("GameController").GetComponent<GameController> ();
 
-		m_CamShake = GameObject.Find ("Main Camera").GetComponent<CamShake> () as CamShake;
+		m_CamShake = GameObject.Find ("Main Camera").GetComponent<CamShake> ();
 	}
 	
 	// Update is called once per frame
@@ -38,7 +38,7 @@ public class Remover : MonoBehaviour {
 
 			m_CamShake.Shake();
 
-			GetComponent<AudioSource> ().GetComponent<AudioSource> ().PlayOneShot(m_deadAudioClip, 0.7f);
+			GetComponent<AudioSource> ().PlayOneShot(m_deadAudioClip, 0.7f);
 
 			// Hides all dots after 0.1 s, then at 0.6 s destroys the dot that missed and shows
 			// game over.
@@ -63,7 +63,7 @@ public class Remover : MonoBehaviour {
 	/// scene changes.
 	/// </summary>
 	void destroyDot() {
-		Destroy (temp.gameObject);
+		Destroy (temp);
 		m_GCscript.ShowGameOver ();
 	}
 
