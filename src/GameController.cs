@@ -129,8 +129,6 @@ public class GameController : MonoBehaviour {
 		// set.
 		DotMovement.moveSpeed = 5.0f;
 
-		DotMovement.moveSpeed = 5.0f;
-
 		// Dots are only instantiated after the first tap, because spawning requires num > 0.
 		StartCoroutine (dotGenerate());
 
