@@ -4,8 +4,7 @@ using System.Collections;
 public class DotMovement : MonoBehaviour
 {
 	/// <summary>
-	/// Shared by every dot; once set true it is never cleared by the code shown, so every dot
-	/// starts moving.
+	/// Shared by every dot; once set true it is never cleared, so every dot starts moving.
 	/// </summary>
 	public static bool move;
 

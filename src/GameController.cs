@@ -247,7 +247,7 @@ public class GameController : MonoBehaviour {
 			m_time = 0;
 		}
 
-		// Mirrors the score into the HUD every frame; Hole scripts write only m_score.
+		// Mirrors the score into the HUD every frame; the paddles write only m_score.
 		ScoreManager.score = m_score;
 
 		HandleTouchActions ();
